@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DestroyInvisible : MonoBehaviour {
+        
+	void OnBecameInvisible() {
+		Destroy(gameObject);
+	}
+}

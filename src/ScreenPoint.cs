@@ -1,0 +1,25 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ScreenPoint {
+
+    public float PercentX = 0.5f;
+    public float PercentY = 0.5f;
+
+    public float OffsetX;
+    public float OffsetY;
+
+    /// <summary>
+    /// Percent 0 is the left or bottom edge and 1 the right or top edge. Offsets are in world
+    /// units. Example: orthoSize 5, aspect 1.6, PercentX 1 gives x = camera x + 8.
+    /// </summary>
+    public Vector2 Position(Camera camera)  {
+        Vector3 cameraPosition      = camera.transform.position;
+        float orthoSize             = camera.orthographicSize;
+        float halfWidth             = orthoSize * camera.aspect;
+        float magicX                = Mathf.Lerp(-(halfWidth), halfWidth, PercentX)  + OffsetX;
+        float magicY                = Mathf.Lerp(-(orthoSize), orthoSize, PercentY)  + OffsetY;
+        return new Vector2(magicX + cameraPosition.x, magicY + cameraPosition.y);
+    }
+
+}
