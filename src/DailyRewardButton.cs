@@ -36,6 +36,7 @@ public class DailyRewardButton : UIButton {
     /// </summary>
     private void Awake() {
         _glow = transform.GetChild(1).gameObject.GetComponent<tk2dSprite>();
+        StartCoroutine("Glow");
     }
 
     /// <summary>

@@ -1,0 +1,7 @@
+public enum AnchorPosition
+{
+	Right,
+	Left,
+	Top,
+	Bottom
+}

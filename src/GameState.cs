@@ -1,0 +1,7 @@
+public enum GameState
+{
+	New,
+	InSession,
+	Dead,
+	Hidden
+}

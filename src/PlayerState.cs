@@ -1,0 +1,8 @@
+public enum PlayerState
+{
+	Normal,
+	PowerSuit,
+	Undies,
+	Transition,
+	Stopped
+}

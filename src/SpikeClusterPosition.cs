@@ -1,0 +1,7 @@
+public enum SpikeClusterPosition
+{
+	Alone,
+	LeftEnd,
+	Middle,
+	RightEnd
+}

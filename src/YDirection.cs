@@ -1,0 +1,6 @@
+public enum YDirection
+{
+	Rising,
+	Falling,
+	Constant
+}

@@ -1,0 +1,8 @@
+public enum ZombieType
+{
+	None,
+	Arm,
+	Body,
+	Invisible,
+	Eater
+}
