@@ -11,33 +11,35 @@ public class GemEffect : MonoBehaviour
 	[SerializeField] private float _duration = 0.5f;
 	[SerializeField] private float _distance = 1.5f;
 
-	private tk2dSprite _sprite;
 	private GameObject _gem;
 
 	private void Awake()
 	{
-		_sprite = GetComponent<tk2dSprite>();
-		_sprite.renderer.enabled = false;
+		renderer.enabled = false;
 	}
 
+	/// <summary>
+	/// Called by the gem as it comes alive, which may be before this shard's own Awake.
+	/// </summary>
 	public void SetGemColor(string color, GameObject gem)
 	{
-		_sprite.SetSprite(color);
+		GetComponent<tk2dSprite>().SetSprite(color);
 		_gem = gem;
 	}
 
 	public IEnumerator Explode()
 	{
+		tk2dSprite sprite = GetComponent<tk2dSprite>();
 		_gem.renderer.enabled = false;
-		_sprite.renderer.enabled = true;
+		renderer.enabled = true;
 		Vector3 start = transform.localPosition;
 		Vector3 direction = start == Vector3.zero ? Vector3.up : start.normalized;
-		Color color = _sprite.color;
+		Color color = sprite.color;
 		for (float timer = 0; timer < 1f; timer += Time.deltaTime / _duration)
 		{
 			transform.localPosition = start + direction * (_distance * timer);
 			color.a = 1f - timer;
-			_sprite.color = color;
+			sprite.color = color;
 			yield return null;
 		}
 		Destroy(_gem);
