@@ -54,16 +54,16 @@ namespace UnityEngine
         public static void NextFrame(Action action) { nextFrame.Add(action); }
 
         // Something that takes the screen from the game (a login, a store page, an ad): the game
-        // pauses and loses focus now; on the next frame the answer comes and the game is back.
+        // pauses and loses focus now; on the next frame the game is back and the answer comes.
         public static void AwayFromApp(Action answer)
         {
             Broadcast("OnApplicationPause", true);
             Broadcast("OnApplicationFocus", false);
             NextFrame(() =>
             {
-                answer();
                 Broadcast("OnApplicationPause", false);
                 Broadcast("OnApplicationFocus", true);
+                answer();
             });
         }
 
