@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// The start: builds the run scene and runs the engine's frame loop, tapping the screen at the
 /// frames given. After a death it presses Try Again until the runs asked for were played.
-/// Usage: dotnet run --project example -- 60 130 200 --runs 2   (the engine's log goes to stderr)
+/// Usage: dotnet run --project example -- 60 135 600 --runs 2   (the engine's log goes to stderr)
 /// </summary>
 public static class Program
 {

@@ -6,10 +6,8 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class ServiceTests : GameTest, IDisposable
+public class ServiceTests : GameTest
 {
-    public void Dispose() { AdMobAndroid.BannerHeight = 50f; }
-
     static string Sprite(Component c) { return c.GetComponent<tk2dSprite>().CurrentSprite.name; }
 
     static bool Dead() { return Until(() => Game.CurrentGameState == GameState.Dead); }
@@ -106,7 +104,6 @@ public class ServiceTests : GameTest, IDisposable
     [Fact]
     public void AnalyticsSessionsEventsContentRequestsAndPauseResume()
     {
-        KontagentBinding.stopSession();
         typeof(FlurryAndroid).GetProperty("SessionKey").SetValue(null, null);
         int sessions = KontagentBinding.SessionsStarted;
         Launch();

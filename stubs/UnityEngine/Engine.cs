@@ -392,7 +392,7 @@ namespace UnityEngine
                 foreach (var item in list) copy.Add(CopyValue(item, map));
                 return copy;
             }
-            if (v.GetType().IsSerializable && !(v is Delegate))
+            if (v.GetType().IsDefined(typeof(SerializableAttribute), false))
             {
                 var copy = Activator.CreateInstance(v.GetType(), true);
                 CopyFields(v, copy, map);
