@@ -69,7 +69,9 @@ public class StoreTests : GameTest
         Assert.Equal(0, Game.PowerSuitCount);
 
         var ball = Get<GameObject>(Scene.Wil, "_powerball");
-        Assert.True(Until(() => Scene.Wil.CurrentPlayerState == PlayerState.Transition));
+        Frames(70);
+        Ahead(Scene.SpikePrefab, 1.5f, -0.5f);
+        Assert.True(Until(() => Scene.Wil.CurrentPlayerState == PlayerState.Transition, 1f));
         Assert.True(ball.activeSelf);
         Assert.True(Until(() => Scene.Wil.Grounded));
         var spike = Ahead(Scene.SpikePrefab, 1.5f, -0.5f);
