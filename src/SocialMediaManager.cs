@@ -193,14 +193,14 @@ public class SocialMediaManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Adds steps to an incremental achievement; percent is the caller's own count of its progress.
+	/// Adds steps to an incremental achievement. Google Play Games counts the steps itself, so the
+	/// caller's percent of progress is not sent.
 	/// </summary>
 	public void IncrementAchievement(Achievement achievement, int steps, float percent)
 	{
 		if (PlayGameServices.isSignedIn())
 		{
 			PlayGameServices.incrementAchievement(achievement.Id, steps);
-			Debug.Log(achievement.Id + " at " + percent + "%");
 		}
 	}
 

@@ -45,6 +45,7 @@ public class RunTests : GameTest
     public void PassingOverASpikeAwardsAPointInTheComboColourAndLandingResetsTheCombo()
     {
         Launch();
+        SignInGoogle();
         var awarder = Scene.LevelBuilder.ActiveComponents.Peek().GetComponentInChildren<PointAwarder>();
         Tap();
         RunWithJumps(() => Game.Score >= 1);
@@ -60,6 +61,12 @@ public class RunTests : GameTest
         Assert.Same(levels[0], Scene.Wil.AwardPoint());
         Assert.Same(levels[1], Scene.Wil.AwardPoint());
         Assert.Equal(3, Game.Score);
+
+        for (int i = 0; i < 3; i++) Scene.Wil.AwardPoint();
+        Assert.DoesNotContain(Achievement.WhateverFloatsYourGoat.Id, PlayGameServices.UnlockedAchievements);
+        var sixth = ((GameObject)Object.Instantiate(Scene.SpikePrefab)).GetComponentInChildren<PointAwarder>();
+        sixth.SendMessage("OnTriggerEnter2D", Scene.Wil.collider2D);
+        Assert.Contains(Achievement.WhateverFloatsYourGoat.Id, PlayGameServices.UnlockedAchievements);
     }
 }
 

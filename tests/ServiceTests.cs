@@ -25,8 +25,7 @@ public class ServiceTests : GameTest
 
     static int Count<T>() where T : Component
     {
-        var all = (List<GameObject>)typeof(Engine).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        return all.Count(g => g.GetComponent<T>() != null);
+        return AllObjects().Count(g => g.GetComponent<T>() != null);
     }
 
     [Fact]

@@ -25,8 +25,7 @@ public class StoreTests : GameTest
     // A live object outside the scene's tree, such as a burst left at the root.
     static GameObject Live(string name)
     {
-        var all = (List<GameObject>)typeof(Engine).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        return all.Find(g => g.name == name);
+        return AllObjects().Find(g => g.name == name);
     }
 
     static bool Ticked(GameObject day) { return day.GetComponentsInChildren<Transform>().Any(t => t.name == "CheckMark(Clone)"); }
