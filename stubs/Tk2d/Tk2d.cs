@@ -46,13 +46,13 @@ public class tk2dSpriteAnimationClip
 public class tk2dSpriteAnimator : MonoBehaviour
 {
     public const float ClipLength = 0.5f;
-    public string defaultClipName = "Default";
+    const string DefaultClip = "Default";
     tk2dSpriteAnimationClip _current;
     float _timeLeft;
 
     public event Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 
-    public tk2dSpriteAnimationClip CurrentClip { get { return _current ?? (_current = new tk2dSpriteAnimationClip { name = defaultClipName }); } }
+    public tk2dSpriteAnimationClip CurrentClip { get { return _current ?? (_current = new tk2dSpriteAnimationClip { name = DefaultClip }); } }
     public bool Playing { get { return _timeLeft > 0f; } }
 
     public void Play() { Play(CurrentClip.name); }

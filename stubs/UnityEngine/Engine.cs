@@ -21,7 +21,7 @@ namespace UnityEngine
         static Action _buildScene;
         static bool _loading, _loadPending;
 
-        public static int FrameCount { get; private set; }
+        static int FrameCount { get; set; }
 
         // Builds a scene: lifecycle calls wait until the whole scene exists, as when the engine
         // loads a scene file. The builder is kept for Application.LoadLevel.

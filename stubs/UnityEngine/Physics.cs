@@ -10,7 +10,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public bool isKinematic;
         internal Vector2 force;
 
@@ -25,7 +24,7 @@ namespace UnityEngine
         internal virtual Bounds WorldBox { get { return new Bounds(transform.position, Vector3.zero); } }
         public Bounds bounds { get { return WorldBox; } }
 
-        public Rigidbody2D attachedRigidbody
+        internal Rigidbody2D attachedRigidbody
         {
             get
             {
@@ -76,27 +75,20 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Vector2 point;
         public Vector2 normal;          // points from the other collider towards this one
         public Collider2D collider;      // the other collider
-        public Collider2D otherCollider; // this one
     }
 
     public class Collision2D
     {
         public ContactPoint2D[] contacts;
         public Collider2D collider;
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
         public Vector2 point;
-        public Vector2 normal;
-        public float distance;
         public Transform transform { get { return collider != null ? collider.transform : null; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -146,7 +138,7 @@ namespace UnityEngine
                 var force = body.force;
                 body.force = Vector2.zero;
                 if (body.isKinematic) continue;
-                body.velocity += (gravity * body.gravityScale + force / body.mass) * dt;
+                body.velocity += (gravity * body.gravityScale + force) * dt;
                 var own = new List<Collider2D>();
                 var solid = new List<Collider2D>();
                 foreach (var c in colliders)
@@ -165,7 +157,7 @@ namespace UnityEngine
                 Send(pair.Key, "OnCollisionStay2D", new Collision2D { collider = list[0].collider, contacts = list.ToArray() });
                 var mirror = new ContactPoint2D[list.Count];
                 for (int i = 0; i < list.Count; i++)
-                    mirror[i] = new ContactPoint2D { point = list[i].point, normal = -list[i].normal, collider = pair.Key, otherCollider = list[i].collider };
+                    mirror[i] = new ContactPoint2D { normal = -list[i].normal, collider = pair.Key };
                 Send(list[0].collider, "OnCollisionStay2D", new Collision2D { collider = pair.Key, contacts = mirror });
             }
             Triggers(Live<Collider2D>());
@@ -200,7 +192,7 @@ namespace UnityEngine
                     }
                     t.position = p;
                     if (!contacts.TryGetValue(mine, out var list)) contacts[mine] = list = new List<ContactPoint2D>();
-                    list.Add(new ContactPoint2D { point = mine.WorldBox.center, normal = normal, collider = other, otherCollider = mine });
+                    list.Add(new ContactPoint2D { normal = normal, collider = other });
                 }
         }
 
@@ -275,7 +267,7 @@ namespace UnityEngine
                 if (enter < bestDistance)
                 {
                     bestDistance = enter;
-                    best = new RaycastHit2D { collider = c, distance = enter, point = origin + dir * enter, normal = -dir };
+                    best = new RaycastHit2D { collider = c, point = origin + dir * enter };
                 }
             }
             return best;

@@ -12,7 +12,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
+        internal static float realtimeSinceStartup { get; private set; }
 
         internal static void Advance()
         {
@@ -43,7 +43,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteAll() { values.Clear(); }
         public static void Save() { }
     }
@@ -65,7 +64,6 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
 
         public static void Log(object message) { Output.WriteLine(message); }
-        public static void LogWarning(object message) { Output.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Errors.Add("" + message); Output.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Errors.Add(e.ToString()); Output.WriteLine(e); }
     }
