@@ -95,6 +95,15 @@ public class Interface : MonoBehaviour
 
 	private void Update()
 	{
+		if (CurrentGameState == GameState.InSession)
+		{
+			SessionTime += Time.deltaTime;
+		}
+	}
+
+	// After the Player's Update, so the tap that starts the run is not also read as a jump.
+	private void LateUpdate()
+	{
 		if (CurrentGameState == GameState.New && Input.GetMouseButtonDown(0))
 		{
 			CurrentGameState = GameState.InSession;
@@ -103,10 +112,6 @@ public class Interface : MonoBehaviour
 			{
 				Everyplay.StartRecording();
 			}
-		}
-		else if (CurrentGameState == GameState.InSession)
-		{
-			SessionTime += Time.deltaTime;
 		}
 	}
 

@@ -63,11 +63,16 @@ public class SocialMediaManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sorts the scores highest first, marks the board as loaded and fills it.
+	/// Sorts the scores highest first, marks the board as loaded and fills it with the top ten,
+	/// one a row.
 	/// </summary>
 	private void ShowScores(SocialLeaderboard board, List<Frenemy> frenemies)
 	{
 		frenemies.Sort((a, b) => b.highScore.CompareTo(a.highScore));
+		if (frenemies.Count > 10)
+		{
+			frenemies.RemoveRange(10, frenemies.Count - 10);
+		}
 		LeaderboardLoaded = true;
 		if (board != null)
 		{

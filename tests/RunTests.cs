@@ -15,6 +15,8 @@ public class RunTests : GameTest
 
         Tap();
         Assert.Equal(GameState.InSession, Game.CurrentGameState);
+        Frames(2);
+        Assert.True(Scene.Wil.rigidbody2D.velocity.y < 1f, "the tap that starts the run is no jump");
         RunWithJumps(() => Scene.Wil.transform.position.x > 60f);
 
         Assert.Equal(7.5f, Scene.Wil.rigidbody2D.velocity.x);
@@ -213,6 +215,12 @@ public class LevelTests : GameTest
         Tap();
         SetDay(0.5f);
         var arm = SpikeAt(9.5f).GetComponent<DeadlyObstacle>();
+        var first = Scene.LevelBuilder.ActiveComponents.Peek().GetComponentInChildren<FirstSpike>();
+        Frames(1);
+        first.Init();
+        first.PAward.SendMessage("OnTriggerEnter2D", Scene.Wil.collider2D);
+        Frames(20);
+        Assert.True(first.PAward.transform.childCount > 10, "the first spike turned zombie spills blood");
         Assert.True(Until(() => Scene.Wil.IsDead));
         Assert.Equal("Zombie_Arm_Floor", Player.CauseOfDeath);
         Assert.Equal("zombieHandDeath", arm.Anim.CurrentClip.name);

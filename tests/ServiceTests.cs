@@ -198,34 +198,24 @@ public class ServiceTests : GameTest
         Assert.Equal(28.4f / 21.3f, ConversionManager.Instance.WidthUnitConversion, 3);
         float k = 28.4f / 23.0714f;
 
-        var edge = new GameObject("Edge").transform;
-        var mesh = new GameObject("Mesh").transform;
-        mesh.parent = edge;
-        mesh.gameObject.AddComponent<MeshFilter>();
-        RunScene.Set(RunScene.Set(edge.gameObject.AddComponent<UIElementAnchor>(), "_anchorPosition", AnchorPosition.Right), "_scale", true);
-        var follow = new GameObject("Follow").transform;
-        new GameObject("Icon").transform.parent = follow;
-        var anchor = RunScene.Set(follow.gameObject.AddComponent<AnchorToScreen>(), "_anchor", new ScreenPoint { PercentX = 1, PercentY = 0, OffsetX = -1 });
-        RunScene.Set(anchor, "_scaleThese", new Transform[0]);
-        var sprite = new GameObject("Sprite").AddComponent<tk2dSprite>();
-        sprite.scale = new Vector3(0.5f, 2, 1);
-        var frame = new GameObject("Frame").transform;
-        frame.parent = sprite.transform;
-        frame.localPosition = new Vector3(2, 1, 0);
-        RunScene.Set(frame.gameObject.AddComponent<SpriteFramer>(), "_parent", sprite);
-        Frames(1);
-
+        var edge = Find<UIElementAnchor>().transform;
+        var holder = edge.GetChild(0);
+        var follow = Find<AnchorToScreen>().transform;
+        var circle = Get<tk2dSprite>(ZoomTransitioner.Instance, "_sprite");
+        var frame = circle.GetComponentInChildren<SpriteFramer>().transform;
         Assert.Equal(Scene.Camera.ViewportToWorldPoint(Vector3.one).x, edge.position.x, 3);
-        Near(new Vector3(k, k, 1), mesh.localScale);
-        Assert.Equal(-k / 2, mesh.localPosition.x, 3);
+        Near(new Vector3(k, k, 1), holder.localScale);
+        Assert.Equal(-23.0714f / 2 * k, holder.localPosition.x, 3);
         Near(new Vector3(k, k, 1), follow.GetChild(0).localScale);
-        Near(new Vector3(1, 2, 0), frame.localPosition);
-        Near(new Vector3(0.5f, 2, 1), frame.localScale);
+        float f = circle.scale.x;
+        Assert.True(f > 0.01f && f < 10f);
+        Near(new Vector3(f, 0, 0), frame.localPosition);
+        Near(new Vector3(f, f, 1), frame.localScale);
         Tap();
         Frames(30);
         var cam = Scene.Camera.transform.position;
         Assert.True(cam.x > 3f);
-        Near(new Vector3(cam.x + 13.2f, cam.y - 8, 0), follow.position);
+        Near(new Vector3(cam.x - 14.2f + 1.65f, cam.y + 8 - 2, cam.z + 5), follow.position);
 
         var sparkles = Enumerable.Range(0, 8).Select(i => ((GameObject)Object.Instantiate(Scene.GemPrefab, new Vector3(0, 50, 0), Quaternion.identity))
             .GetComponentInChildren<SpriteRandomizer>().GetComponent<tk2dSprite>()).ToList();

@@ -76,7 +76,7 @@ public class SocialTests : GameTest
     [Fact]
     public void FacebookConnectFillsTheFriendsBoardWithThePlayerInColourAndTheGoogleBoardSwitchesBack()
     {
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < 12; i++)
             FB.Scores.Add(new Facebook.FBScore { UserId = i == 3 ? FB.LocalUserId : "f" + i, Name = "N" + i, Score = 100 - i });
         OpenEndMenu();
         SignInGoogle();
@@ -92,6 +92,7 @@ public class SocialTests : GameTest
         Assert.Equal(Get<Color>(board, "_userNameColor"), texts[6].color);
         Assert.Equal(Color.white, texts[8].color);
         Assert.Contains(Achievement.SocialGoat.Id, PlayGameServices.UnlockedAchievements);
+        Assert.Empty(Debug.Errors);
 
         Press(board);
         Frames(2);

@@ -156,6 +156,7 @@ public class StoreTests : GameTest
 
         Assert.True(Until(() => Game.GemScore == 10, 2f));
         Assert.False(ZoomTransitioner.Instance.Zooming);
+        Assert.Equal(0f, Get<GameObject[]>(week, "_days")[0].transform.GetChild(1).GetComponent<tk2dSprite>().color.a);
         Assert.Equal(10, Live("GemBurst(Clone)").GetComponent<ParticleSystem>().Emitted);
         var close = Get<GameObject>(week, "_closeButton");
         Assert.False(close.activeSelf);
