@@ -303,7 +303,7 @@ public class DeadlyObstacle : MonoBehaviour
 
             spikeID += _transform.localPosition.x;
             Player.DeathComponent[0] = locale;
-            Player.DeathComponent[1] = name;
+            Player.DeathComponent[1] = spikeID;
             Player.CauseOfDeath = cause;
         }
     }

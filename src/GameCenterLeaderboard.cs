@@ -26,7 +26,7 @@ public class GameCenterLeaderboard : SocialLeaderboard
 			Instance = this;
 			if (_sFrenemies.Count > 0)
 			{
-				RefreshFrenemies (_sFrenemies);
+				RefreshFrenemies (new List<Frenemy>(_sFrenemies));
 			}
 		}
 	}

@@ -17,7 +17,7 @@ public class GlobalLeaderboardButton : UIButton
 			FlurryCombo.Instance.LogEvent( "Google_View_Global_Leaderboard" );
 			UpsightManager.CustomEvent( "View_Global_Leaderboard", "Social_Media", null, "Google" );
 			
-			SocialMediaManager.Instance.GPGShowLeaderboard( Leaderboard.GPGTopMountainGoats, GPGLeaderboardTimeScope.ALL_TIME );
+			SocialMediaManager.Instance.GPGShowLeaderboard( Leaderboard.GPGTopMountainGoats, GPGLeaderboardTimeScope.AllTime );
 		}
 		else
 		{
@@ -55,7 +55,7 @@ public class GlobalLeaderboardButton : UIButton
 			FlurryCombo.Instance.LogEvent( "Google_View_Global_Leaderboard" );
 			UpsightManager.CustomEvent( "View_Global_Leaderboard", "Social_Media", null, "Google" );
 			
-			SocialMediaManager.Instance.GPGShowLeaderboard( Leaderboard.GPGTopMountainGoats, GPGLeaderboardTimeScope.ALL_TIME );
+			SocialMediaManager.Instance.GPGShowLeaderboard( Leaderboard.GPGTopMountainGoats, GPGLeaderboardTimeScope.AllTime );
 		}
 		else
 		{

@@ -27,7 +27,7 @@ public class GoogleLeaderboard : SocialLeaderboard
 			Instance = this;
 			if (_sFrenemies.Count > 0)
 			{
-				RefreshFrenemies (_sFrenemies);
+				RefreshFrenemies (new List<Frenemy>(_sFrenemies));
 			}
 		}
 	}

@@ -73,7 +73,7 @@ public class LevelBuilder : MonoBehaviour
             }
 
             var component = ((GameObject)Instantiate(spawnPrefab)).GetComponent<LevelComponent>();
-            spawnPrefab.SetActive(true);
+            component.gameObject.SetActive(true);
             component.SetToPoint(CurrentPoint);
             component.gameObject.isStatic = true;
             ActiveComponents.Enqueue(component);

@@ -343,11 +343,12 @@ public class Player : MonoBehaviour
     /// </summary>
 	private void SetCorrectAnimation()
 	{
-		if (Grounded && !_isDead && _spriteAnimator.CurrentClip.name != "WilRun")
+		tk2dSpriteAnimator shown = _currentPlayerState == PlayerState.PowerSuit ? _goatAnimator : _spriteAnimator;
+		if (Grounded && !_isDead && shown.CurrentClip.name != "WilRun")
 		{
 			CheckStatePlayAnimation("WilRun");
 		}
-		else if (!Grounded && !_isDead && _spriteAnimator.CurrentClip.name != "WilJump" && CurrentPlayerState != PlayerState.Transition)		// On the cusp, we don't want animated sprite going bonko
+		else if (!Grounded && !_isDead && shown.CurrentClip.name != "WilJump" && CurrentPlayerState != PlayerState.Transition)		// On the cusp, we don't want animated sprite going bonko
 		{
 			CheckStatePlayAnimation("WilJump");
 		}
@@ -594,8 +595,8 @@ public class Player : MonoBehaviour
 				if (cp.normal.x < -0.75f)	// looser than < -0.95f because otherwise Wil still bounces some
 				{
 					DeathComponent[0] = cp.collider.name;
+					break;
 				}
-				break;
 			}
 		}
 	}

@@ -51,6 +51,7 @@ public class PointAwarder : MonoBehaviour
                             case ZombieType.None:
                                 _pulseSprite.color = level.Color;
                                 _pulseSprite.renderer.enabled = true;
+                                _pulseAnim.AnimationCompleted -= OnClipEnd;
                                 _pulseAnim.AnimationCompleted += OnClipEnd;
                                 _pulseAnim.Play();
 
@@ -121,8 +122,11 @@ public class PointAwarder : MonoBehaviour
 
     public void Reset()
     {
+        if (IsSpent)
+        {
+            _spikeSprite.color = _origColor;
+        }
         IsSpent = false;
-        _spikeSprite.color = _origColor;
 
         if (_bloodParticles.Count > 0)
         {

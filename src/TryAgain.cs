@@ -87,21 +87,21 @@ public class TryAgain : UIButton
 		{
 			if( group.data > group.MinMax[i][0] && group.data <= group.MinMax[i][1] )
 			{
-				return RangeXtoY( group.data, group.Range[i] );
+				return RangeXtoY( group.data, group.Range[i], group.MinMax[i][0] );
 			}
 		}
 		return "_error_not_classifiable_in_dataRangeGroupings";
 	}
 	
-	string RangeXtoY(int toCheck, int range)
+	string RangeXtoY(int toCheck, int range, int min)
 	{
 		if( range > 1 )
 		{
-			for( int i = 0; i < range; i++ )
+			for( int i = ( range - toCheck % range ) % range; i < range; i++ )
 			{
 				if( (toCheck + i)%range == 0 )
 				{
-					return (toCheck+i) > 0 ? "_range_" + (toCheck + i - range).ToString() + "-" + (toCheck + i).ToString() : "_range_" + (toCheck + i).ToString() + "-" + (toCheck + i + range).ToString();
+					return (toCheck+i) > 0 ? "_range_" + Mathf.Max( min, toCheck + i - range ).ToString() + "-" + (toCheck + i).ToString() : "_range_" + (toCheck + i).ToString() + "-" + (toCheck + i + range).ToString();
 				}
 			}
 		}

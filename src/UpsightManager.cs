@@ -34,6 +34,12 @@ public class UpsightManager : MonoBehaviour{
         PlayHavenManager.Instance.OnErrorContentRequest     += HandleOnErrorContentRequest;
     }
 
+    private void OnDisable() {
+        PlayHavenManager.Instance.OnDismissContent          -= HandleOnDismissContent;
+        PlayHavenManager.Instance.OnDidDisplayContent       -= HandleOnDidDisplayContent;
+        PlayHavenManager.Instance.OnErrorContentRequest     -= HandleOnErrorContentRequest;
+    }
+
     private void StartSession() {
         if (IsLoggedInUpsight()) {
             print("Starting Upsight session");

@@ -9,6 +9,8 @@ public class RunTests : GameTest
     {
         Launch();
         var start = Scene.LevelBuilder.ActiveComponents.Peek();
+        var prefabs = Get<LevelBuilder.LevelPrefabGroup[]>(Scene.LevelBuilder, "_prefabGroups").SelectMany(g => Get<LevelBuilder.LevelPrefabGroup.LevelPrefab[]>(g, "_prefabs")).Select(p => p.Prefab).ToArray();
+        foreach (var prefab in prefabs) prefab.SetActive(false);
         Frames(30);
         Assert.Equal(GameState.New, Game.CurrentGameState);
         Assert.Equal(0f, Scene.Wil.transform.position.x, 2);
@@ -24,6 +26,8 @@ public class RunTests : GameTest
         Assert.True(start == null, "the start platform is disposed of once left behind");
         Assert.True(Scene.LevelBuilder.CurrentPoint.x >= Scene.Wil.transform.position.x + 39f);
         Assert.True(Scene.LevelBuilder.ActiveComponents.Peek().WorldEndPoint.x >= Scene.Wil.transform.position.x - 25f - 12f);
+        Assert.All(Scene.LevelBuilder.ActiveComponents, c => Assert.True(c.gameObject.activeSelf, "a piece from a prefab stored inactive is shown"));
+        Assert.All(prefabs, p => Assert.False(p.activeSelf, "the prefab itself is left as stored"));
         Assert.True(Time.timeScale > 1f);
         Assert.True(Game.SessionTime > 7f);
     }
@@ -155,7 +159,7 @@ public class DeathTests : GameTest
         var groups = new (string field, int data, string name)[]
         {
             ("_timeGrouping", 0, "_range_0-2"), ("_timeGrouping", 2, "_range_0-2"), ("_timeGrouping", 3, "_range_2-4"),
-            ("_timeGrouping", 44, "_range_40-45"),
+            ("_timeGrouping", 44, "_range_40-45"), ("_timeGrouping", 400, "_range_300-2147483647"),
             ("_scoreGrouping", 7, "_range_7"), ("_scoreGrouping", 31, "_range_30-35"), ("_scoreGrouping", -1, "_error_not_classifiable_in_dataRangeGroupings"),
         };
         foreach (var g in groups)

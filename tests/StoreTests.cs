@@ -69,6 +69,10 @@ public class StoreTests : GameTest
 
         var ball = Get<GameObject>(Scene.Wil, "_powerball");
         Frames(70);
+        Tap();
+        Assert.True(Until(() => !Scene.Wil.Grounded) && Until(() => Scene.Wil.Grounded));
+        Frames(2);
+        Assert.Equal("WilRun", Scene.Wil.Animator.CurrentClip.name);
         Ahead(Scene.SpikePrefab, 1.5f, -0.5f);
         Assert.True(Until(() => Scene.Wil.CurrentPlayerState == PlayerState.Transition, 1f));
         Assert.True(ball.activeSelf);

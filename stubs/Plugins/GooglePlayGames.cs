@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum GPGLeaderboardTimeScope { AllTime, ALL_TIME = AllTime }
+public enum GPGLeaderboardTimeScope { AllTime }
 
 public class GPGScore { public string playerId; public string displayName; public long value; }
 
