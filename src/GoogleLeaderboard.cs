@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-#if UNITY_ANDROID
-#endif
-
 public class GoogleLeaderboard : SocialLeaderboard 
 {
 	public static GoogleLeaderboard Instance;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-#if UNITY_ANDROID
-#endif
-
 public class GoogleLogin : UIButton 
 {
 	[SerializeField] private GameObject _facebookButton;
