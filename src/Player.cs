@@ -1370,7 +1370,7 @@ public class Player : MonoBehaviour
 	/// <param name="digits">Digits.</param>
 	private float Round(float value, int digits)
 	{
-		float temp = Mathf.Pow(10.0f, (float)digits);
+		float temp = Mathf.Pow(10.0f, digits);
 		return Mathf.Round(value * temp) / temp;
 	}
 }

@@ -74,8 +74,8 @@ public class PowerUpActivate : UIButton
 				SocialMediaManager.Instance.UnlockAchievement( Achievement.LosingYourWool );
 			}
 			
-			SocialMediaManager.Instance.IncrementAchievement( Achievement.Motorgoated, 1, 100f*( (float)_powerSuitsUsed/3f ) );
-			SocialMediaManager.Instance.IncrementAchievement( Achievement.LosingYourWool, 1, 100f*( (float)_powerSuitsUsed/10f ) );
+			SocialMediaManager.Instance.IncrementAchievement( Achievement.Motorgoated, 1, 100f*( _powerSuitsUsed/3f ) );
+			SocialMediaManager.Instance.IncrementAchievement( Achievement.LosingYourWool, 1, 100f*( _powerSuitsUsed/10f ) );
 			
 			Interface.Instance.PowerSuitCount--;
 			
