@@ -10,9 +10,6 @@ public class AdButtonBlocker : MonoBehaviour {
         transform.localScale = new Vector3(adWidth / ConversionManager.Instance.PixelsPerUnit, adHeight / ConversionManager.Instance.PixelsPerUnit, 0);
         transform.localScale *= AdMobAndroid.getAdViewHeight() / adHeight;
 
-        float adWidthInUnits = Camera.main.WorldToScreenPoint(transform.position + Vector3.one * transform.localScale.x * 0.5f).x - 
-                                Camera.main.WorldToScreenPoint(transform.position - Vector3.one * transform.localScale.x * 0.5f).x;
-        
         // Bottom centre of the view, 5 units in front of the camera.
         Vector3 viewportPos = new Vector3(0.5f, 0, 5);
         transform.position = Camera.main.ViewportToWorldPoint(viewportPos);

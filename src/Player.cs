@@ -432,8 +432,6 @@ public class Player : MonoBehaviour
 			++_stuckCounter;
 			if (WeAreStuck())
 			{
-				float distanceToWall = DistanceToGround();
-
 				if (CurrentPlayerState == PlayerState.PowerSuit && _currentYDirection != YDirection.Rising)
 				{
 					CurrentPlayerState = PlayerState.Transition;

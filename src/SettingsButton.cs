@@ -56,7 +56,6 @@ public class SettingsButton : UIButton
 		
 		while( _timer > 0 && _timer < 1 )
 		{
-			_trainCurve.Evaluate( _timer );
 			_settingsTrain.localPosition = new Vector3( _trainCurve.Evaluate( _timer ), _settingsTrain.localPosition.y, _settingsTrain.localPosition.z );
 			if( _trainOut )
 				_timer += Time.deltaTime / _duration;

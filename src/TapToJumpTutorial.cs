@@ -50,8 +50,6 @@ public class TapToJumpTutorial : MonoBehaviour
 		float timer = 0;
 		float duration = .66f;
 		Transform trans = _tutHand.transform.GetChild(0);
-		Vector3 scale = trans.localScale;
-		Quaternion rot = trans.rotation;
 		Vector3 eul = trans.localEulerAngles;
 		while (_tutHand != null)
 		{

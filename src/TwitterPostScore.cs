@@ -76,8 +76,7 @@ public class TwitterPostScore : MonoBehaviour
 	
 	private void ScaleKeyframesToScreenSize( ref AnimationCurve curve, float conversion, float startingPosition, float endingPosition = -1000f )
 	{
-		Keyframe[] key = new Keyframe[curve.keys.Length];
-		key = curve.keys;
+		Keyframe[] key = curve.keys;
 		key[0].value = startingPosition;
 		if( endingPosition > -999f )
 			key[key.Length-1].value = endingPosition - conversion * 3f;

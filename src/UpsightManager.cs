@@ -104,9 +104,6 @@ public class UpsightManager : MonoBehaviour{
             if (hasLevel)                                   dictionary.Add("l", _level.ToString());
             if (hasValue)                                   dictionary.Add("v", _value.ToString());
 
-            Dictionary<string, object> finalDict = new Dictionary<string, object>();
-            finalDict.Add(testName, dictionary);
-
             KontagentBinding.customEvent(testName, dictionary);
         }
     }
