@@ -130,8 +130,7 @@ public class DailyRewardButton : UIButton {
         // One particle per gem, or 40 per power suit. For example, 2 suits emit 80.
         prt.Emit(_myRewards.Gems > 0 ? _myRewards.Gems : _myRewards.PowerSuits * 40);
         // The close button appears only after one particle lifetime has passed.
-        float wait              = prt.startLifetime;
-        yield return new WaitForSeconds(wait);
+        yield return new WaitForSeconds(prt.startLifetime);
         Destroy(partClone);
 
         _closeButton.SetActive(true);

@@ -36,11 +36,9 @@ public class FirstSpike : DeadlyObstacle
     {
         if (!player.IsDead)
         {
-            var cause = "spike_floor";
-            var locale = transform.root.name;
-            Player.DeathComponent[0] = locale;
+            Player.DeathComponent[0] = transform.root.name;
             Player.DeathComponent[1] = name;
-            Player.CauseOfDeath = cause;
+            Player.CauseOfDeath = "spike_floor";
         }
     }
 }

@@ -31,8 +31,7 @@ public class GemCollect : MonoBehaviour
 
     private void Init()
     {
-        var rand = UnityEngine.Random.Range(0,_gemColors.Length);
-        var color = _gemColors[rand];
+        var color = _gemColors[UnityEngine.Random.Range(0,_gemColors.Length)];
 
         GetComponent<tk2dSprite>().SetSprite(color);
 
