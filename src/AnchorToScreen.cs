@@ -65,8 +65,7 @@ public class AnchorToScreen : MonoBehaviour {
 
     private void GetScreenInUnits() {
         float cameraWidth = _camera.ViewportToWorldPoint(Vector3.one).x - _camera.ViewportToWorldPoint(Vector3.zero).x;
-        // 23.0714 equals UIElementAnchor.BASE_SCREEN_WIDTH_UNITS. A view 25.38 units wide gives a
-        // multiplier of about 1.1.
-        _widthUnitConversion = cameraWidth / 23.0714f;
+        // A view 25.38 units wide gives a multiplier of about 1.1.
+        _widthUnitConversion = cameraWidth / UIElementAnchor.BASE_SCREEN_WIDTH_UNITS;
     }
 }

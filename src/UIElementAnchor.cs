@@ -51,7 +51,7 @@ public class UIElementAnchor : MonoBehaviour {
         // The parent snaps to one screen edge on one axis; the other axes are kept.
         switch(_anchorPosition) {
             case(AnchorPosition.Right): {
-                transform.position = new Vector3(UnityEngine.Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x, transform.position.y, transform.position.z);
+                transform.position = new Vector3(Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x, transform.position.y, transform.position.z);
 
                 // With _offset, the child's authored offset from the edge is stretched to the
                 // current width. Without it, the child moves inward by half its mesh width.
@@ -71,7 +71,7 @@ public class UIElementAnchor : MonoBehaviour {
             break;
             
             case(AnchorPosition.Left): {
-				transform.position = new Vector3(UnityEngine.Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).x, transform.position.y, transform.position.z);
+				transform.position = new Vector3(Camera.main.ViewportToWorldPoint(Vector3.zero).x, transform.position.y, transform.position.z);
 
                 if (_offset) {
 					_childTransform.localPosition = new Vector3(_childTransform.localPosition.x * _widthUnitConversion,
@@ -89,7 +89,7 @@ public class UIElementAnchor : MonoBehaviour {
             case(AnchorPosition.Top): {
                 // Top moves the child down by half its height; Bottom moves it up by the same
                 // amount.
-                transform.position = new Vector3(transform.position.x, UnityEngine.Camera.main.ViewportToWorldPoint(new Vector3(0, 1, 0)).y, transform.position.z);
+                transform.position = new Vector3(transform.position.x, Camera.main.ViewportToWorldPoint(new Vector3(0, 1, 0)).y, transform.position.z);
 
                 if (_offset) {
 					_childTransform.localPosition = new Vector3(_childTransform.localPosition.x, 
@@ -105,7 +105,7 @@ public class UIElementAnchor : MonoBehaviour {
             break;
                         
             case(AnchorPosition.Bottom): {
-                transform.position = new Vector3(transform.position.x, UnityEngine.Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).y, transform.position.z);
+                transform.position = new Vector3(transform.position.x, Camera.main.ViewportToWorldPoint(Vector3.zero).y, transform.position.z);
                 
                 if (_offset) {
 					_childTransform.localPosition = new Vector3(_childTransform.localPosition.x, 
