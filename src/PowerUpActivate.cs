@@ -22,7 +22,7 @@ public class PowerUpActivate : UIButton
 	
 	void Awake()
 	{
-		_transform = transform.parent.transform;
+		_transform = transform.parent;
 		StartCoroutine( GrowShrink() );
 	}
 	

@@ -34,7 +34,7 @@ public class UIElementAnchor : MonoBehaviour {
         GetScreenInUnits();
 
 		// A first child is required; its mesh, if present, sets the edge alignment.
-		_childTransform = transform.GetChild(0).transform;
+		_childTransform = transform.GetChild(0);
 		if(_childTransform.GetComponent<MeshFilter>() != null) {
 			// Reading .mesh gives this child its own mesh instance.
 			_childMesh = _childTransform.GetComponent<MeshFilter>().mesh;
