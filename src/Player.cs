@@ -234,9 +234,9 @@ public class Player : MonoBehaviour
 		if (!_isDead)
 		{
 			Interface.Instance.AwardPoint();
-			PointComboLevel LevelResult = _comboLevels[Mathf.Clamp(_pointCounter, 0, _comboLevels.Length - 1)];
+			PointComboLevel levelResult = _comboLevels[Mathf.Clamp(_pointCounter, 0, _comboLevels.Length - 1)];
 			++_pointCounter;
-			return LevelResult;
+			return levelResult;
 		}
 		else
 		{
@@ -401,10 +401,10 @@ public class Player : MonoBehaviour
     /// <summary>
 	/// lets wil jump if he is on the ground and if he is not jumping
     /// </summary>
-    /// <param name="_jumpTime">the time the jump was requested</param>
-	private void DoTheJump(float _jumpTime) {
+    /// <param name="jumpTime">the time the jump was requested</param>
+	private void DoTheJump(float jumpTime) {
 		if(Grounded) {
-			if(!_jumping && Time.time - _jumpTime < _jumpTimeBuffer) {
+			if(!_jumping && Time.time - jumpTime < _jumpTimeBuffer) {
 				Grounded = false;
 				_jumping = true;
 
@@ -1267,17 +1267,17 @@ public class Player : MonoBehaviour
 	/// <param name="yOffset">Y offset.</param>
 	private void AlignWilToDeath(Vector3 colliderPosition, float xOffset = 0f, float yOffset = 0f)
 	{
-		Vector3 deathTransform = _transform.position;
-		deathTransform.x = colliderPosition.x + xOffset;
-		deathTransform.y = colliderPosition.y + yOffset;
+		Vector3 deathPosition = _transform.position;
+		deathPosition.x = colliderPosition.x + xOffset;
+		deathPosition.y = colliderPosition.y + yOffset;
 		switch (CurrentPlayerState)
 		{
 			case PlayerState.Normal:
 			case PlayerState.Undies:
-				_transform.position = deathTransform;
+				_transform.position = deathPosition;
 				break;
 			case PlayerState.Transition:
-				_goat.transform.position = deathTransform;
+				_goat.transform.position = deathPosition;
 				break;
 		}
 	}
@@ -1368,7 +1368,7 @@ public class Player : MonoBehaviour
 	/// <param name="digits">Digits.</param>
 	private float Round(float value, int digits)
 	{
-		float temp = Mathf.Pow(10.0f, digits);
-		return Mathf.Round(value * temp) / temp;
+		float factor = Mathf.Pow(10.0f, digits);
+		return Mathf.Round(value * factor) / factor;
 	}
 }
