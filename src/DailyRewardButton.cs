@@ -96,26 +96,26 @@ public class DailyRewardButton : UIButton {
         SoundManager.Instance.Play(_click);
         GameObject bigReward        = Instantiate(transform.GetChild(0).gameObject) as GameObject;
         Transform bigTrans          = bigReward.transform;
-        Transform _anchorTrans      = _anchoredParent.transform;
-        bigTrans.parent             = _anchorTrans;
+        Transform anchorTrans       = _anchoredParent.transform;
+        bigTrans.parent             = anchorTrans;
         bigTrans.localPosition      = _bigRewardLocalPlacement;
         // Doubled, then multiplied by the anchored parent's x scale. For example, 2 × 1.1 makes it
         // 2.2 times the original.
         bigTrans.localScale        *= _bigRewardScaleAmount;
-        bigTrans.localScale        *= _anchorTrans.localScale.x; 
+        bigTrans.localScale        *= anchorTrans.localScale.x; 
         // Shows gems when there are any, otherwise power suits.
         _rewardText.GetComponent<tk2dTextMesh>().text  =  "x " + (_myRewards.Gems > 0 ? _myRewards.Gems.ToString() : _myRewards.PowerSuits.ToString());
         _rewardText.SetActive(true);
 
         GameObject sparkleClone             = Instantiate(_sparkle) as GameObject; 
-        sparkleClone.transform.parent       = _anchorTrans;
+        sparkleClone.transform.parent       = anchorTrans;
         sparkleClone.transform.localPosition= new Vector3(0, 1.1f, -0.3f);
-        sparkleClone.transform.localScale  *= _anchorTrans.localScale.x;
+        sparkleClone.transform.localScale  *= anchorTrans.localScale.x;
 
         GameObject checkClone               = Instantiate(_checkMark) as GameObject;
         checkClone.transform.parent         = transform;
         checkClone.transform.localPosition  = _checkMarkLocalPlacement;
-        checkClone.transform.localScale    *= _anchorTrans.localScale.x;
+        checkClone.transform.localScale    *= anchorTrans.localScale.x;
 
         // Both counts are added, whichever one is displayed.
         Interface.Instance.GemScore         += _myRewards.Gems;

@@ -92,11 +92,11 @@ public class PointAwarder : MonoBehaviour
 
     public IEnumerator SpawnBlood(bool onCeiling = false)
     {
-        int rand = UnityEngine.Random.Range(minObjects, maxObjects);
+        int bloodCount = UnityEngine.Random.Range(minObjects, maxObjects);
 
-        _bloodParticles = new List<GameObject>(rand);
+        _bloodParticles = new List<GameObject>(bloodCount);
 
-        for (int i = 0; i < rand; i++)
+        for (int i = 0; i < bloodCount; i++)
         {
             Vector3 pos = transform.position;
             pos.y += onCeiling ? UnityEngine.Random.Range(-0.3f, -0.5f) : UnityEngine.Random.Range(0.3f, 0.5f);

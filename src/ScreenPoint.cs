@@ -17,9 +17,9 @@ public class ScreenPoint {
         Vector3 cameraPosition      = camera.transform.position;
         float orthoSize             = camera.orthographicSize;
         float halfWidth             = orthoSize * camera.aspect;
-        float magicX                = Mathf.Lerp(-(halfWidth), halfWidth, PercentX)  + OffsetX;
-        float magicY                = Mathf.Lerp(-(orthoSize), orthoSize, PercentY)  + OffsetY;
-        return new Vector2(magicX + cameraPosition.x, magicY + cameraPosition.y);
+        float fromCameraX           = Mathf.Lerp(-(halfWidth), halfWidth, PercentX)  + OffsetX;
+        float fromCameraY           = Mathf.Lerp(-(orthoSize), orthoSize, PercentY)  + OffsetY;
+        return new Vector2(fromCameraX + cameraPosition.x, fromCameraY + cameraPosition.y);
     }
 
 }

@@ -76,13 +76,13 @@ public class TwitterPostScore : MonoBehaviour
 	
 	private void ScaleKeyframesToScreenSize( ref AnimationCurve curve, float conversion, float startingPosition, float endingPosition = -1000f )
 	{
-		Keyframe[] key = curve.keys;
-		key[0].value = startingPosition;
+		Keyframe[] keys = curve.keys;
+		keys[0].value = startingPosition;
 		if( endingPosition > -999f )
-			key[key.Length-1].value = endingPosition - conversion * 3f;
+			keys[keys.Length-1].value = endingPosition - conversion * 3f;
 		else
-			key[key.Length-1].value *= conversion;
-		curve = new AnimationCurve( key );
+			keys[keys.Length-1].value *= conversion;
+		curve = new AnimationCurve( keys );
 	}
 	
 	public void PlayFlyingAnimation()

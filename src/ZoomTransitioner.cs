@@ -102,13 +102,13 @@ public class ZoomTransitioner : MonoBehaviour
 	{
 		Vector3 position = _zoomTarget.position;
 		Vector3 cameraPos = _camera.transform.position;
-		Vector3 delta_i = position - cameraPos;
+		Vector3 delta = position - cameraPos;
 		float cameraYClamp = _camera.orthographicSize;
 		float cameraXClamp = _camera.orthographicSize * _camera.aspect;
 
 		// A target outside the camera's half-extents is ignored. The effect then centers on the
 		// camera.
-		if (Mathf.Abs(delta_i.y) > cameraYClamp || Mathf.Abs (delta_i.x) > cameraXClamp)
+		if (Mathf.Abs(delta.y) > cameraYClamp || Mathf.Abs (delta.x) > cameraXClamp)
 		{
 			position = cameraPos;
 		}
