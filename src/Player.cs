@@ -1,6 +1,4 @@
-using Object = UnityEngine.Object;
-using IEnumerator = System.Collections.IEnumerator;
-using IEnumerable = System.Collections.IEnumerable;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
