@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class IAPGoats : UIButton
 {
-	string[] products = new string[] { "net.obmelor.letitgoat.bearsuit" };
+	string[] products = new string[] { IAPManager.GOATSUIT };
 	
 	public override void ClickEvent()
 	{
