@@ -48,25 +48,25 @@ public class UpsightManager : MonoBehaviour{
         }
     }
 
-    public static void CustomEvent(string testName, string st1, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null, bool sendFlurryEvent = false) {
-        SendCustomEvent(testName, st1, false, false, metaData, st2, st3, sendFlurryEvent);
+    public static void CustomEvent(string eventName, string st1, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null, bool sendFlurryEvent = false) {
+        SendCustomEvent(eventName, st1, false, false, metaData, st2, st3, sendFlurryEvent);
     }
 
-    public static void CustomEventWithValue(string testName, string st1, int value, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null, bool sendFlurryEvent = false) {
+    public static void CustomEventWithValue(string eventName, string st1, int value, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null, bool sendFlurryEvent = false) {
         // This must be assigned before SendCustomEvent, which reads the shared static.
         _value = value;
-        SendCustomEvent(testName, st1, true, false, metaData, st2, st3, sendFlurryEvent);
+        SendCustomEvent(eventName, st1, true, false, metaData, st2, st3, sendFlurryEvent);
     }
 
-    public static void CustomEventWithLevel(string testName, string st1, int level, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null, bool sendFlurryEvent = false) {
+    public static void CustomEventWithLevel(string eventName, string st1, int level, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null, bool sendFlurryEvent = false) {
         _level = level;
-        SendCustomEvent(testName, st1, false, true, metaData, st2, st3, sendFlurryEvent);
+        SendCustomEvent(eventName, st1, false, true, metaData, st2, st3, sendFlurryEvent);
     }
 
-    public static void CustomEvent(string testName, string st1, int value, int level, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null, bool sendFlurryEvent = false) {
+    public static void CustomEvent(string eventName, string st1, int value, int level, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null, bool sendFlurryEvent = false) {
         _value = value;
         _level = level;
-        SendCustomEvent(testName, st1, true, true, metaData, st2, st3, sendFlurryEvent);
+        SendCustomEvent(eventName, st1, true, true, metaData, st2, st3, sendFlurryEvent);
     }
 
     /// <summary>
@@ -80,15 +80,15 @@ public class UpsightManager : MonoBehaviour{
 
     /// <summary>
     /// Flurry is sent before the Upsight checks, so it goes out even with no instance or with empty
-    /// testName or st1.
+    /// eventName or st1.
     /// </summary>
-    private static void SendCustomEvent(string testName, string st1, bool hasValue, bool hasLevel, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null, bool sendFlurryEvent = false) {
+    private static void SendCustomEvent(string eventName, string st1, bool hasValue, bool hasLevel, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null, bool sendFlurryEvent = false) {
         if (sendFlurryEvent) {
-            SendFlurryEvent(testName, st1, hasValue, hasLevel, metaData, st2, st3);
+            SendFlurryEvent(eventName, st1, hasValue, hasLevel, metaData, st2, st3);
         }
 
         if (IsLoggedInUpsight()) {
-            if (!RequiredDataIsValid(testName, st1)) {
+            if (!RequiredDataIsValid(eventName, st1)) {
                 Debug.LogError("Required data was invalid : will not send event");
                 return;
             }
@@ -104,7 +104,7 @@ public class UpsightManager : MonoBehaviour{
             if (hasLevel)                                   dictionary.Add("l", _level.ToString());
             if (hasValue)                                   dictionary.Add("v", _value.ToString());
 
-            KontagentBinding.customEvent(testName, dictionary);
+            KontagentBinding.customEvent(eventName, dictionary);
         }
     }
 
@@ -113,31 +113,31 @@ public class UpsightManager : MonoBehaviour{
     /// and value 3 give "Upsight_Content_Request_Value: 3". st2 and st3 are only checked for null,
     /// so an empty string still adds "_".
     /// </summary>
-    private static void SendFlurryEvent(string testName, string st1, bool hasValue, bool hasLevel, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null) {
-        string eventName = st1;
+    private static void SendFlurryEvent(string eventName, string st1, bool hasValue, bool hasLevel, Dictionary<string, string> metaData = null, string st2 = null, string st3 = null) {
+        string flurryEventName = st1;
 
         if(st2 != null) {
-            eventName += "_" + st2;
+            flurryEventName += "_" + st2;
         }
         if(st3 != null) {
-            eventName += "_" + st3;
+            flurryEventName += "_" + st3;
         }
         if(hasValue) { 
-            eventName += "_Value: " + _value;
+            flurryEventName += "_Value: " + _value;
         }
         if(hasLevel) { 
-            eventName += "_Level: " + _level;
+            flurryEventName += "_Level: " + _level;
         }
         
         if(metaData != null) {
-            FlurryCombo.Instance.LogEventWithParameters(eventName, metaData);
+            FlurryCombo.Instance.LogEventWithParameters(flurryEventName, metaData);
         } else {
-            FlurryCombo.Instance.LogEvent(eventName);
+            FlurryCombo.Instance.LogEvent(flurryEventName);
         }
     }
 
-    private static bool RequiredDataIsValid(string testName, string st1) {
-        return (!string.IsNullOrEmpty(testName) && !string.IsNullOrEmpty(st1));
+    private static bool RequiredDataIsValid(string eventName, string st1) {
+        return (!string.IsNullOrEmpty(eventName) && !string.IsNullOrEmpty(st1));
     }
 
     /// <summary>
